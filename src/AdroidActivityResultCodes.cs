@@ -1,0 +1,9 @@
+//result codes
+public enum AdroidActivityResultCodes {
+	/// <summary>
+	/// OK is -1 and CANCELED is 0, so the default value reads as canceled.
+	/// </summary>
+	RESULT_OK = -1,
+	RESULT_CANCELED = 0,
+	RESULT_FIRST_USER = 1
+}

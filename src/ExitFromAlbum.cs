@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public static class ExitFromAlbum
+{
+	/// <summary>
+	/// True unless entered from the story.
+	/// </summary>
+	private static bool toTitile= true;
+		
+	public static void MoveFromNovelToAlbum()
+	{
+		toTitile = false;
+		Application.LoadLevel("Album");
+	}
+
+	public static void LeaveAlbum()
+	{
+		if(toTitile)
+		{
+			Application.LoadLevel("Title");
+		} else{
+		    NovelUI.BaseNovelController.Load = true;
+		    NovelUI.BaseNovelController.SaveSlot = NovelData.SaveManager.AutoSaveLoadNumber;
+		    Application.LoadLevel("Novel");
+			// Reset so a later visit from the title returns there.
+			toTitile = true;
+		}
+	}
+}
