@@ -3,7 +3,6 @@ using System.Xml.Linq;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using MiniJSON;
 using LitJson;
 using ralviRen;
 using NovelUI;

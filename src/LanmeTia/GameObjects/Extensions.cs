@@ -1,9 +1,7 @@
-using UniRx;
 using System.Collections;
 using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
-using LanmeTia.Assets;
 
 namespace LanmeTia.GameObjects
 {

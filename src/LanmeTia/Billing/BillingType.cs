@@ -1,0 +1,9 @@
+namespace LanmeTia.Billing
+{
+	public enum BillingType
+	{
+		CONSUMABLE,
+		PERSISTENT,
+		UNKNOWN
+	}
+}
