@@ -188,10 +188,10 @@ namespace UnityEngine
         }
 
         /// <summary>Clones a hierarchy; references inside it are pointed at the clone, events start empty.</summary>
-        internal static Object Clone(Object original)
+        internal static Object Clone(Object original, Transform parent)
         {
             var map = new Dictionary<Object, Object>();
-            var root = CloneTree(GameObjectOf(original), null, map);
+            var root = CloneTree(GameObjectOf(original), parent, map);
             root.name += "(Clone)";
             foreach (var pair in map.Where(p => p.Key is Component).ToList()) CopyFields(pair.Key, pair.Value, map);
             if (root.activeInHierarchy) Activate(Subtree(root, false).ToList());

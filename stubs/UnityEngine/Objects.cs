@@ -18,7 +18,8 @@ namespace UnityEngine
         public static void Destroy(Object obj) { if (obj is not null) Engine.destroyQueue.Add(obj); }
         public static void DontDestroyOnLoad(Object obj) { Engine.GameObjectOf(obj).keep = true; }
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static Object Instantiate(Object original) => Engine.Clone(original);
+        public static Object Instantiate(Object original) => Engine.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
 
         public static bool operator ==(Object a, Object b)
         {

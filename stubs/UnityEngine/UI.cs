@@ -65,11 +65,15 @@ namespace UnityEngine.UI
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
     }
 
-    public class VerticalLayoutGroup : MonoBehaviour
+    public class HorizontalOrVerticalLayoutGroup : MonoBehaviour
     {
         public RectOffset padding = new RectOffset();
         public float spacing;
     }
+
+    public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+
+    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 }
 
 namespace UnityEngine.EventSystems
