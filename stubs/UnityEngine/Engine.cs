@@ -226,7 +226,14 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsNotSerialized || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+                    if (f.GetValue(src) is UnityEvent e)
+                    {
+                        var copy = (UnityEvent)Activator.CreateInstance(f.FieldType);
+                        foreach (var p in e.persistent) copy.persistent.Add(new KeyValuePair<Object, string>((Object)Map(p.Key, map), p.Value));
+                        f.SetValue(dst, copy);
+                        continue;
+                    }
                     f.SetValue(dst, Map(f.GetValue(src), map));
                 }
             }

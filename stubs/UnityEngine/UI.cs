@@ -12,11 +12,17 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
+        /// <summary>Calls a scene wires to a method of an object by name; clones keep them.</summary>
+        internal readonly List<KeyValuePair<Object, string>> persistent = new List<KeyValuePair<Object, string>>();
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (var l in listeners.ToArray()) l(); }
+        public void Invoke()
+        {
+            foreach (var p in persistent.ToArray()) Engine.Call(p.Key, p.Value);
+            foreach (var l in listeners.ToArray()) l();
+        }
     }
 }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using LanmeTia.Json;
 using LitJson;
-using NovelData;
 using UnityEngine;
 
 namespace LanmeTia.Networking
