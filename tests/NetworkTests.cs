@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using LanmeTia.Networking;
 using NovelData;
 using ralviRen;
@@ -11,9 +9,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class NetworkTests : Scene, IDisposable
+public class NetworkTests : Scene
 {
-    readonly List<HttpListener> servers = new List<HttpListener>();
     readonly string data = Directory.CreateTempSubdirectory("news").FullName;
     readonly long recent = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds();
     GameObject root;
@@ -26,27 +23,9 @@ public class NetworkTests : Scene, IDisposable
         File.WriteAllText(Path.Combine(data, "news.json"), "{\"en\":[{\"name\":\"Recent\",\"message\":\"m\",\"published\":" + recent
             + ",\"icon_link\":\"icons/news.png\",\"link\":\"https://example.com/a\"},{\"name\":\"Old\",\"message\":\"o\",\"published\":1000000000,\"icon_link\":\"icons/news.png\",\"link\":\"\"}],"
             + "\"ja\":[{\"name\":\"日本語\",\"message\":\"m\",\"published\":0,\"icon_link\":\"icons/news.png\",\"link\":\"\"}]}");
-        NovelConstants.Instance.ApiRoot = StartServer(0);
+        NovelConstants.Instance.ApiRoot = StartServer(data);
         root = new GameObject(ralviRenRoot.RootName);
         new GameObject("init").AddComponent<DialogInit>();
-    }
-
-    public void Dispose() { foreach (var s in servers) s.Close(); }
-
-    static int FreePort()
-    {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        var port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        return port;
-    }
-
-    string StartServer(double clockOffset)
-    {
-        var port = FreePort();
-        servers.Add(GameServer.Start(port, data, clockOffset));
-        return "http://127.0.0.1:" + port + "/";
     }
 
     [Fact]
@@ -141,7 +120,7 @@ public class NetworkTests : Scene, IDisposable
     public void AClockFarOffGrantsNothingAndAServerErrorShowsADialog()
     {
         SaveManager.Instance.ConsumptLife(2);
-        NovelConstants.Instance.ApiRoot = StartServer(2 * 3600);
+        NovelConstants.Instance.ApiRoot = StartServer(data, 2 * 3600);
         Mediator();
         Assert.True(UnityHost.FramesUntil(() => finished));
         Assert.Equal(-2, SaveManager.Instance.CurrentLife);

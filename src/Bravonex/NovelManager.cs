@@ -2,14 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Bravonex.Lib.Xkomachi;
 using Bravonex.Scenario;
+using NovelData;
 
 namespace Bravonex
 {
 	/// <summary>
-	/// Plays one scenario at a time: &lt;text&gt; waits for a press, &lt;cg&gt; shows an image,
-	/// &lt;event&gt; calls OnEventCall and goes on unless a handler paused the novel, &lt;select&gt;
-	/// calls OnSelectStart and waits for an option's Call. Tick runs it, once a frame.
+	/// Plays one scenario at a time: &lt;text&gt; waits for a press, &lt;cg&gt; shows an image and
+	/// sets its key in the global variables (which unlocks it in the gallery), &lt;event&gt; calls
+	/// OnEventCall and goes on unless a handler paused the novel, &lt;select&gt; calls
+	/// OnSelectStart and waits for an option's Call. Tick runs it, once a frame.
 	/// </summary>
 	public class NovelManager
 	{
@@ -114,7 +117,12 @@ namespace Bravonex
 				if (OnText != null) OnText(ScenarioId + ":" + position, (string)content.Attribute("speaker") ?? "", content.Value);
 				break;
 			case "cg":
-				if (OnImage != null) OnImage(content.Attribute("src").Value);
+				var key = content.Attribute("src").Value;
+				var saved = SaveManager.Instance.GlobalVarTable;
+				var globals = saved == null ? new VarTable() : new VarTable(saved);
+				globals[key] = true;
+				SaveManager.Instance.GlobalVarTable = globals.ToBytes();
+				if (OnImage != null) OnImage(key);
 				break;
 			case "event":
 				if (OnEventCall != null) OnEventCall(content.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value));

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Xml.Linq;
 using Bravonex;
+using Bravonex.Lib.Asset;
 using NovelData;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,6 +39,7 @@ namespace NovelUI
 		{
 			Novel = new NovelManager(LoadScenario);
 			Novel.OnText += ShowText;
+			Novel.OnImage += ShowImage;
 			NovelProceedingGatekeeper.Instance.OnProceed += Novel.Proceed;
 			// One frame passes, so the scene's other parts can listen to the novel first.
 			yield return null;
@@ -57,6 +59,12 @@ namespace NovelUI
 			messageText.text = line;
 			if (speakerText != null) speakerText.text = speaker;
 			SaveManager.Instance.MarkRead(lineId, line.Length);
+		}
+
+		void ShowImage(string key)
+		{
+			BravonexAssetManager.New(NovelConstants.Instance.AssetDownloadSourceRoot, "index.gallery.xml", manager =>
+				manager.GetImage(key).Create().AddLoadCallback(sprite => cgImage.sprite = sprite));
 		}
 
 		void Update()

@@ -1,0 +1,7 @@
+namespace Bravonex.Lib.Xkomachi
+{
+	public interface IBoolType
+	{
+		bool ToBool();
+	}
+}
