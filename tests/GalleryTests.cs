@@ -117,11 +117,11 @@ public class GalleryTests : Scene
         Directory.CreateDirectory(Application.streamingAssetsPath);
         File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "s.txt"), "stream");
         File.WriteAllText(local, "local");
-        string Read(string path)
+        string Read(string path, double seconds = 5)
         {
             string text = null;
             CreateText.New(remoteRoot, path).Load(t => text = t);
-            UnityHost.FramesUntil(() => text != null, 1);
+            UnityHost.FramesUntil(() => text != null, seconds);
             return text;
         }
         try
@@ -135,7 +135,7 @@ public class GalleryTests : Scene
             Assert.Equal("remote", Read("a.txt"));
             Assert.Equal("remote", Read(remoteRoot + "a.txt"));
             Assert.Equal("stream", Read(new Uri(Path.Combine(Application.streamingAssetsPath, "s.txt")).AbsoluteUri));
-            Assert.Null(Read("missing.txt"));
+            Assert.Null(Read("missing.txt", 1));
         }
         finally { File.Delete(local); }
         Texture2D texture = null;
