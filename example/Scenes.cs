@@ -51,11 +51,26 @@ public static class Scenes
         prefabs.SetActive(false);
         switch (level)
         {
+            case "Title": Title(canvas, prefabs); break;
             case "Novel": Novel(canvas, prefabs); break;
             default: UnityEngine.Object.Destroy(canvas); return false;
         }
         canvas.SetActive(true);
         return true;
+    }
+
+    static void Title(GameObject canvas, GameObject prefabs)
+    {
+        Node("DialogInit", canvas, typeof(DialogInit));
+        Node("StartAPI", canvas, typeof(StartAPI));
+        var menu = Node("TitleMenu", canvas, typeof(NewGameOrContinuePanel));
+        var panel = menu.GetComponent<NewGameOrContinuePanel>();
+        Set(panel, "newGameButton", Click("NewGame", menu));
+        Set(panel, "continueButton", Click("Continue", menu));
+        Set(panel, "loadDataButton", Click("Load", menu));
+        var saveLoad = Node("SaveLoadPanel", prefabs);
+        Label("Title", saveLoad, "Save / Load");
+        Set(panel, "saveLoadPanelPrefab", saveLoad);
     }
 
     static void Novel(GameObject canvas, GameObject prefabs)
@@ -125,7 +140,7 @@ public static class Scenes
         var characterSelection = characters.GetComponent<TaltalioCharacterSelection>();
         Set(characterSelection, "buttonParent", Node("Characters", characters));
         Set(characterSelection, "characterInfoXML", Resources.Load<TextAsset>("characters"));
-        var item = Click("Character", prefabs).gameObject.AddComponent<TaltalioCharacterSelectionItem>();
+        var item = Node("Character", prefabs, typeof(Image), typeof(Button), typeof(TaltalioCharacterSelectionItem)).GetComponent<TaltalioCharacterSelectionItem>();
         item.nameText = Label("Name", item.gameObject);
         item.charaImage = Node("Picture", item.gameObject, typeof(Image)).GetComponent<Image>();
         Set(characterSelection, "characterSelectionItemPrefab", item.gameObject);
