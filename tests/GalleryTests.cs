@@ -110,7 +110,7 @@ public class GalleryTests : Scene
     [Fact]
     public void AssetPathsAreReadFromTheirPlaces()
     {
-        var server = Directory.CreateTempSubdirectory().FullName;
+        var server = Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "server")).FullName;
         File.WriteAllText(Path.Combine(server, "a.txt"), "remote");
         var remoteRoot = StartServer(server);
         var local = Path.Combine(Application.dataPath, "asset-test.txt");

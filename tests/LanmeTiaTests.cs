@@ -89,7 +89,7 @@ public class LanmeTiaTests : Scene
     [Fact]
     public void ACatalogItemOfAnotherTypeIsRefused()
     {
-        var data = Directory.CreateTempSubdirectory().FullName;
+        var data = Path.Combine(Application.persistentDataPath, "data");
         Directory.CreateDirectory(Path.Combine(data, "Resources"));
         System.IO.File.WriteAllText(Path.Combine(data, "Resources", "catalog.xml"), "<catalog><common><item id='x' type='rental'/></common></catalog>");
         var old = UnityHost.DataPath;

@@ -11,13 +11,14 @@ using Xunit;
 
 public class NetworkTests : Scene
 {
-    readonly string data = Directory.CreateTempSubdirectory("news").FullName;
+    readonly string data;
     readonly long recent = DateTimeOffset.UtcNow.AddDays(-1).ToUnixTimeSeconds();
     GameObject root;
     bool finished;
 
     public NetworkTests()
     {
+        data = Path.Combine(Application.persistentDataPath, "server");
         Directory.CreateDirectory(Path.Combine(data, "icons"));
         File.Copy(Path.Combine(AppContext.BaseDirectory, "data", "icons", "news.png"), Path.Combine(data, "icons", "news.png"));
         File.WriteAllText(Path.Combine(data, "news.json"), "{\"en\":[{\"name\":\"Recent\",\"message\":\"m\",\"published\":" + recent
@@ -149,7 +150,7 @@ public class NetworkTests : Scene
         {
             Directory.CreateDirectory(Path.Combine(data, "Resources"));
             File.WriteAllText(Path.Combine(data, "Resources", "settings.xml"), "<s><config><field name='comment_enable'>false</field></config></s>");
-            UnityHost.Reset();
+            UnityHost.Reset(Application.persistentDataPath);
             new GameObject("CommentButton");
             new GameObject("c").AddComponent<CommentBtnController>();
             UnityHost.Frame();

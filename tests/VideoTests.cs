@@ -86,8 +86,11 @@ public class VideoTests : Scene
         APUnityPlugin.CreativeImageUrl = StartServer(icons) + image;
         Run<Trigger>();
         var video = Run<VideoPlay>();
-        System.Threading.Thread.Sleep(500);
-        UnityHost.Frame();
+        for (var i = 0; i < 20 && TriggerImage(video) == null; i++)
+        {
+            System.Threading.Thread.Sleep(50);
+            UnityHost.Frame();
+        }
         Assert.Equal(width, TriggerImage(video)?.width ?? 0);
         UnityHost.Frames(31);
         Assert.Equal(5, SaveManager.Instance.CurrentLife);
