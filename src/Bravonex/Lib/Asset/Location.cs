@@ -16,7 +16,12 @@ namespace Bravonex.Lib.Asset
 	/// </summary>
 	public abstract class Location
 	{
-		public abstract string Url { get; }
+		protected Location(string url)
+		{
+			Url = url;
+		}
+
+		public string Url { get; private set; }
 	}
 
 	/// <summary>
@@ -24,16 +29,8 @@ namespace Bravonex.Lib.Asset
 	/// </summary>
 	public class RemoteLocation : Location
 	{
-		readonly string url;
-
-		public RemoteLocation(string root, string path)
+		public RemoteLocation(string root, string path) : base(root.TrimEnd('/') + "/" + path.TrimStart('/'))
 		{
-			url = root.TrimEnd('/') + "/" + path.TrimStart('/');
-		}
-
-		public override string Url
-		{
-			get { return url; }
 		}
 	}
 
@@ -42,16 +39,8 @@ namespace Bravonex.Lib.Asset
 	/// </summary>
 	public class LocalFullLocation : Location
 	{
-		readonly string url;
-
-		public LocalFullLocation(string url)
+		public LocalFullLocation(string url) : base(url)
 		{
-			this.url = url;
-		}
-
-		public override string Url
-		{
-			get { return url; }
 		}
 	}
 
@@ -60,16 +49,8 @@ namespace Bravonex.Lib.Asset
 	/// </summary>
 	public class RemoteFullLocation : Location
 	{
-		readonly string url;
-
-		public RemoteFullLocation(string url)
+		public RemoteFullLocation(string url) : base(url)
 		{
-			this.url = url;
-		}
-
-		public override string Url
-		{
-			get { return url; }
 		}
 	}
 }
