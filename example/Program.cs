@@ -1,6 +1,7 @@
-// Plays Unity's part: builds the Title scene, runs frames, and reads commands. A button's name
-// clicks it, Enter presses on in the novel, a number picks an option, "quit" ends. After each
-// command it prints the loaded level and the active texts and buttons.
+// Plays Unity's part: builds each scene that loads, runs frames, and reads commands. A button's name
+// clicks it (unless it is not interactable), Enter presses on in the novel, a number picks an
+// option or a CG, "quit" ends. After each command it prints the URLs opened, the loaded level and
+// the active texts and buttons.
 using System;
 using System.IO;
 using System.Linq;
@@ -64,27 +65,30 @@ public static class Program
             var root = GameObject.Find(ralviRenRoot.RootName);
             Component list = root.GetComponentInChildren<TaltalioSelectionPanel>();
             if (list == null) list = root.GetComponentInChildren<TaltalioCharacterSelection>();
+            if (list == null) list = root.GetComponentInChildren<CGsScrollView>();
             var options = list == null ? new Button[0] : list.GetComponentsInChildren<Button>();
             if (number < 1 || number > options.Length) output.WriteLine("no option " + number);
-            else options[number - 1].onClick.Invoke();
+            else if (options[number - 1].interactable) options[number - 1].onClick.Invoke();
         }
         else
         {
             var button = Buttons().LastOrDefault(b => string.Equals(b.name, command, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(b.GetComponentInChildren<Text>().text, command, StringComparison.OrdinalIgnoreCase));
             if (button == null) output.WriteLine("no button " + command);
-            else button.onClick.Invoke();
+            else if (button.interactable) button.onClick.Invoke();
         }
     }
 
     static void Show(TextWriter output)
     {
+        foreach (var url in UnityHost.OpenedUrls) output.WriteLine("(opened " + url + ")");
+        UnityHost.OpenedUrls.Clear();
         output.WriteLine("== " + (Application.loadedLevelName.Length > 0 ? Application.loadedLevelName : "Title"));
         var buttons = Buttons();
         var root = GameObject.Find(ralviRenRoot.RootName);
         foreach (var text in root == null ? new Text[0] : root.GetComponentsInChildren<Text>())
         {
-            if (text.text.Length > 0 && !buttons.Any(b => text.transform.parent == b.transform)) output.WriteLine(text.text);
+            if (text.text.Length > 0 && !buttons.Any(b => b.GetComponentInChildren<Text>() == text)) output.WriteLine(text.text);
         }
         output.WriteLine(string.Join(" ", buttons.Select(b => "[" + b.GetComponentInChildren<Text>().text + "]")));
     }

@@ -1,5 +1,6 @@
 // The scenes as Unity's editor would hold them, built in code: objects, components, serialized
-// fields and the buttons' wired calls. Prefabs wait under an inactive "Prefabs" object.
+// fields and the buttons' wired calls, for every level that the scripts load. Prefabs wait under
+// an inactive "Prefabs" object.
 using System;
 using ralviRen;
 using UnityEngine;
@@ -32,6 +33,20 @@ public static class Scenes
 
     static void Set(object target, string field, object value) => UnityHost.Set(target, field, value);
 
+    /// <summary>A label whose script writes its text into the field named.</summary>
+    static void Shows<T>(GameObject parent, string field) where T : Component
+    {
+        var label = Label(typeof(T).Name, parent);
+        Set(label.gameObject.AddComponent<T>(), field, label);
+    }
+
+    /// <summary>A More button wired to the MoveMore of its own script.</summary>
+    static void More<T>(GameObject parent) where T : Component
+    {
+        var more = Click("More", parent);
+        UnityHost.Wire(more.onClick, more.gameObject.AddComponent<T>(), "MoveMore");
+    }
+
     static void Fade(GameObject go, int tag, float from, float to)
     {
         var tween = go.AddComponent<TweenAlpha>();
@@ -53,6 +68,21 @@ public static class Scenes
         {
             case "Title": Title(canvas, prefabs); break;
             case "Novel": Novel(canvas, prefabs); break;
+            case "Album": Album(canvas, prefabs); break;
+            case "CAFastScene": Node("CAStartScene", canvas, typeof(CAStartScene)); break;
+            case "TriggerDownLoadScene": Node("TriggerObject", canvas, typeof(Trigger)); break;
+            case "VideoScene": Node("VideoPlay", canvas, typeof(VideoPlay)); break;
+            case "CAResultScene":
+                Node("CAResult", canvas, typeof(CAResult));
+                Shows<JewelGetText>(canvas, "jewelGetText");
+                Shows<JewelHave>(canvas, "jewelHaveText");
+                Shows<SendenMonGon>(canvas, "SendenTextLabel");
+                More<CAResultMoreButton>(canvas);
+                break;
+            case "CAStartErrorScene":
+                Shows<CAStartErrorText>(canvas, "errorText");
+                More<CAStartMoreButton>(canvas);
+                break;
             default: UnityEngine.Object.Destroy(canvas); return false;
         }
         canvas.SetActive(true);
@@ -61,8 +91,26 @@ public static class Scenes
 
     static void Title(GameObject canvas, GameObject prefabs)
     {
+        if (GameObject.Find("DataManager") == null) Node("DataManager", null, typeof(DataManager));
+        Node("Music", null, typeof(AudioSource), typeof(NovelUI.NovelMultiSceneSound));
         Node("DialogInit", canvas, typeof(DialogInit));
         Node("StartAPI", canvas, typeof(StartAPI));
+
+        var news = Node("News", canvas, typeof(ScrollRect), typeof(NewsScrollViewItemFeeder));
+        news.GetComponent<ScrollRect>().content = Node("Content", news).GetComponent<RectTransform>();
+        var item = Node("NewsItem", prefabs, typeof(Image), typeof(Button));
+        foreach (var name in new[] { "Title", "Body", "Date" }) Label(name, item);
+        Label("New", item, "New");
+        Node("Image", item, typeof(RawImage));
+        Set(news.GetComponent<NewsScrollViewItemFeeder>(), "itemPrefab", item);
+        Shows<JewelHave>(canvas, "jewelHaveText");
+        Click("CommentButton", canvas);
+        Node("CommentBtnController", canvas, typeof(CommentBtnController));
+        var popup = Node("PopupMenu", canvas, typeof(TitlePopupMenuPanel)).GetComponent<TitlePopupMenuPanel>();
+        Click("Support", popup.gameObject, popup, "OnSupportButton");
+        Click("Settings", popup.gameObject, popup, "OnSettingsButton");
+        Click("Help", popup.gameObject, popup, "OnHelpButton");
+
         var menu = Node("TitleMenu", canvas, typeof(NewGameOrContinuePanel));
         var panel = menu.GetComponent<NewGameOrContinuePanel>();
         Set(panel, "newGameButton", Click("NewGame", menu));
@@ -75,6 +123,16 @@ public static class Scenes
 
     static void Novel(GameObject canvas, GameObject prefabs)
     {
+        var badge = Node("PassBadge", canvas, typeof(TaltalioPassportImage)).GetComponent<TaltalioPassportImage>();
+        var points = Node("Points", badge.gameObject, typeof(CanvasGroup));
+        Shows<JewelHave>(points, "jewelHaveText");
+        var passport = Node("Passport", badge.gameObject, typeof(CanvasGroup));
+        passport.GetComponent<CanvasGroup>().alpha = 0;
+        Set(badge, "pointCanvasGroup", points.GetComponent<CanvasGroup>());
+        Set(badge, "passportCanvasGroup", passport.GetComponent<CanvasGroup>());
+        Set(badge, "goldPass", Node("Gold", passport, typeof(Image)).GetComponent<Image>());
+        Set(badge, "silverPass", Node("Silver", passport, typeof(Image)).GetComponent<Image>());
+
         var novel = Node("Novel", canvas, typeof(MultiLanguageNovelController), typeof(TaltalioSelectionExtension));
         var controller = novel.GetComponent<MultiLanguageNovelController>();
         Set(controller, "cgImage", Node("CG", novel, typeof(Image)).GetComponent<Image>());
@@ -158,5 +216,27 @@ public static class Scenes
         Set(extension, "chapterStartPanelPrefab", start);
         Set(extension, "chapterEndPanelPrefab", end);
         Set(extension, "terminalPanelPrefab", terminal);
+    }
+
+    static void Album(GameObject canvas, GameObject prefabs)
+    {
+        var gallery = Node("Gallery", canvas, typeof(ScrollRect), typeof(CGsScrollView));
+        gallery.GetComponent<ScrollRect>().content = Node("Content", gallery).GetComponent<RectTransform>();
+        var view = gallery.GetComponent<CGsScrollView>();
+        Set(view, "galleryXML", Resources.Load<TextAsset>("gallery"));
+        var item = Node("CG", prefabs, typeof(Image), typeof(Button), typeof(CGItem));
+        Set(item.GetComponent<CGItem>(), "thumbnail", Node("Thumbnail", item, typeof(Image)).GetComponent<Image>());
+        Set(item.GetComponent<CGItem>(), "count", Label("Count", item));
+        Set(view, "cgItemPrefab", item);
+
+        var viewer = Node("CGViewer", prefabs, typeof(CGViewPanel)).GetComponent<CGViewPanel>();
+        Set(viewer, "indexText", Label("Index", viewer.gameObject));
+        Click("Next", viewer.gameObject, viewer, "ShowNextCG");
+        Set(viewer, "fixedCGViewPrefab", Node("FixedView", prefabs, typeof(Image), typeof(FixedCGView)));
+        var scrollable = Node("ScrollableView", prefabs, typeof(ScrollRect), typeof(ScrollableCGView));
+        scrollable.GetComponent<ScrollRect>().content = Node("Content", scrollable, typeof(Image)).GetComponent<RectTransform>();
+        Set(viewer, "scrollableCGViewPrefab", scrollable);
+        Set(view, "cgViewPanelPrefab", viewer.gameObject);
+        Click("Back", canvas).onClick.AddListener(ExitFromAlbum.LeaveAlbum);
     }
 }

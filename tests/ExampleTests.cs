@@ -16,7 +16,7 @@ public class ExampleTests : Scene
     public void ANewGamePlaysToTheGateAndContinueResumesFromTheAutosave()
     {
         var shown = Play("NewGame", "", "", "quit");
-        Assert.Contains("[NewGame]\n== Novel\nThe spring wind carried the smell of rain.", shown.Replace("\r", ""));
+        Assert.Contains("[NewGame]\n== Novel\nYour JEWEL: 0\nThe spring wind carried the smell of rain.", shown.Replace("\r", ""));
         Assert.Contains("Chapter 1\nThe first day\n[Menu] [Next] [Movie] [Top] [Album]", shown.Replace("\r", ""));
 
         SaveManager.Instance.GainLife(20);
@@ -29,5 +29,13 @@ public class ExampleTests : Scene
         UnityHost.Reset(Application.persistentDataPath);
         shown = Play("Continue", "quit");
         Assert.EndsWith("Cain\nMeet me at the old gate tonight.\n[Menu]\n", shown.Replace("\r", ""));
+    }
+
+    [Fact]
+    public void TheAlbumGoesBackToTheGateWhereAVideoGivesFiveJewels()
+    {
+        var shown = Play("NewGame", "", "", "Album", "Back", "Movie", "quit").Replace("\r", "");
+        Assert.Contains("== Album\n[] [] [] [] [Back]\n== Novel\nYour JEWEL: 0\nChapter 1\nThe first day\n[Menu] [Next] [Movie] [Top] [Album]\n== CAResultScene\n5 Jewel Get！\nYour JEWEL: 5\n", shown);
+        Assert.EndsWith("[More]\n", shown);
     }
 }

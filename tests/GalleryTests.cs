@@ -53,28 +53,19 @@ public class GalleryTests : Scene
         Assert.False(((IBoolType)new VarTable()["cg_cain_01"]).ToBool());
 
         UnityHost.Reset(Application.persistentDataPath);
-        root = new GameObject(ralviRenRoot.RootName);
-        var item = Part("Item", null, typeof(Button), typeof(CGItem));
-        UnityHost.Set(item.GetComponent<CGItem>(), "thumbnail", Part("Thumb", item, typeof(Image)).GetComponent<Image>());
-        UnityHost.Set(item.GetComponent<CGItem>(), "count", Part("Count", item, typeof(Text)).GetComponent<Text>());
-        var gallery = Make("Gallery", root, typeof(ScrollRect), typeof(CGsScrollView));
-        gallery.GetComponent<ScrollRect>().content = Part("Content", gallery).GetComponent<RectTransform>();
-        UnityHost.Set(gallery.GetComponent<CGsScrollView>(), "cgItemPrefab", item);
-        UnityHost.Set(gallery.GetComponent<CGsScrollView>(), "cgViewPanelPrefab", ViewPanelPrefab());
-        UnityHost.Set(gallery.GetComponent<CGsScrollView>(), "galleryXML", Resources.Load<TextAsset>("gallery"));
-        gallery.SetActive(true);
+        Scenes.Build("Album");
         UnityHost.Frame();
-
-        var items = gallery.GetComponent<ScrollRect>().content.Cast<Transform>().ToList();
+        root = GameObject.Find(ralviRenRoot.RootName);
+        var items = root.GetComponentInChildren<CGsScrollView>().GetComponent<ScrollRect>().content.Cast<Transform>().ToList();
         Assert.Equal(4, items.Count);
-        Assert.Null(items[0].Find("Thumb").GetComponent<Image>().sprite);
-        Assert.Equal(160, items[1].Find("Thumb").GetComponent<Image>().sprite.rect.width);
+        Assert.Null(items[0].Find("Thumbnail").GetComponent<Image>().sprite);
+        Assert.Equal(160, items[1].Find("Thumbnail").GetComponent<Image>().sprite.rect.width);
         Assert.Equal("1/2", items[1].Find("Count").GetComponent<Text>().text);
         items[1].GetComponent<Button>().onClick.Invoke();
         var viewer = root.GetComponentInChildren<CGViewPanel>();
         Assert.Equal("1\r\n/2", viewer.transform.Find("Index").GetComponent<Text>().text);
         Assert.NotNull(viewer.GetComponentInChildren<FixedCGView>());
-        viewer.ShowNextCG();
+        viewer.transform.Find("Next").GetComponent<Button>().onClick.Invoke();
         UnityHost.Frame();
         Assert.True(viewer == null);
     }

@@ -121,4 +121,16 @@ public class VideoTests : Scene
         UnityHost.Frame();
         Assert.Equal(level, loaded);
     }
+
+    [Fact]
+    public void TheErrorSceneExplainsAndMoreTriesAgain()
+    {
+        Scenes.Build("CAStartErrorScene");
+        UnityHost.Frame();
+        var root = GameObject.Find(ralviRenRoot.RootName);
+        Assert.StartsWith("It may take a while", root.GetComponentInChildren<Text>().text);
+        root.GetComponentInChildren<Button>().onClick.Invoke();
+        UnityHost.Frame();
+        Assert.Equal("CAFastScene", loaded);
+    }
 }
