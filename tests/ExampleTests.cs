@@ -21,7 +21,7 @@ public class ExampleTests : Scene
 
         SaveManager.Instance.GainLife(20);
         UnityHost.Reset(Application.persistentDataPath);
-        shown = Play("NewGame", "", "", "Next", "", "", "2", "", "", "Next", "1", "Select", "Next", "quit");
+        shown = Play("NewGame", "", "", "Next", "", "", "2", "", "", "Next", "", "1", "Select", "Next", "quit");
         Assert.Contains("[Thank Yuie] [Apologize to Cain]", shown);
         Assert.Contains("[Cain] [Yuie] [Tomoyuki]", shown);
         Assert.EndsWith("Meet me at the old gate tonight.\n[Menu]\n", shown.Replace("\r", ""));

@@ -112,6 +112,8 @@ public class NovelTests : Scene
         var end = Panel<TaltalioChapterEndPanel>();
         Assert.Equal("100", end.transform.Find("Progress").GetComponent<Text>().text);
         Click(end, "Next");
+        Assert.Equal("Whom will I walk home with tomorrow?", Message);
+        Press(2);
 
         var selection = Panel<TaltalioCharacterSelection>();
         Assert.Equal("common_02#5", ES2.Load<string>("slot-2.sav&tag=novel"));
@@ -125,6 +127,24 @@ public class NovelTests : Scene
         Assert.Equal(1, Controller.GetComponent<TaltalioSelectionExtension>().currentSelectingCharacterIndex);
         Assert.Equal("yuie_01", Controller.ScenarioID);
         Assert.NotNull(Panel<TaltalioChapterStartPanel>());
+    }
+
+    [Fact]
+    public void TheSlotThatTheCharacterSelectionSavedOpensItAgain()
+    {
+        StartNovel("common_02#4");
+        Press(2);
+        UnityHost.Reset(Application.persistentDataPath);
+        new GameObject("init").AddComponent<DialogInit>();
+        BaseNovelController.Load = true;
+        BaseNovelController.SaveSlot = -2;
+        StartNovel();
+        var items = Panel<TaltalioCharacterSelection>().GetComponentsInChildren<TaltalioCharacterSelectionItem>();
+        Assert.Equal(3, items.Length);
+        items[2].button.onClick.Invoke();
+        Click(Panel<TaltalioCharacterSelectionDetail>(), "Select");
+        Assert.Equal(2, Controller.GetComponent<TaltalioSelectionExtension>().currentSelectingCharacterIndex);
+        Assert.Equal("tomoyuki_01", Controller.ScenarioID);
     }
 
     [Fact]

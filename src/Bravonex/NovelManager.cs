@@ -30,6 +30,10 @@ namespace Bravonex
 		/// The index of the content now running; -1 before the first.
 		/// </summary>
 		int position;
+		/// <summary>
+		/// The index of the last line shown.
+		/// </summary>
+		int lastLine;
 		bool paused;
 		bool waiting;
 
@@ -58,6 +62,7 @@ namespace Bravonex
 			Meta = root.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value);
 			contents = root.Elements().ToList();
 			position = from - 1;
+			lastLine = from - 1;
 			waiting = false;
 		}
 
@@ -86,11 +91,14 @@ namespace Bravonex
 		}
 
 		/// <summary>
-		/// The scenario and the position of the content now running, plus offset.
+		/// The scenario and the position of the content now running, plus offset. While a selection
+		/// waits, that position is the first content after the last line shown, so a load runs the
+		/// events that lead into the selection again.
 		/// </summary>
 		public string Save(int offset)
 		{
-			return ScenarioId + "#" + (position + offset);
+			var at = waiting && contents[position].Name == "select" ? lastLine + 1 : position;
+			return ScenarioId + "#" + (at + offset);
 		}
 
 		public void Load(string data)
@@ -114,6 +122,7 @@ namespace Bravonex
 			{
 			case "text":
 				waiting = true;
+				lastLine = position;
 				if (OnText != null) OnText(ScenarioId + ":" + position, (string)content.Attribute("speaker") ?? "", content.Value);
 				break;
 			case "cg":
