@@ -91,8 +91,11 @@ public static class Scenes
 
     static void Title(GameObject canvas, GameObject prefabs)
     {
-        if (GameObject.Find("DataManager") == null) Node("DataManager", null, typeof(DataManager));
-        Node("Music", null, typeof(AudioSource), typeof(NovelUI.NovelMultiSceneSound));
+        if (GameObject.Find("DataManager") == null)
+        {
+            Node("DataManager", null, typeof(DataManager));
+            Node("Music", null, typeof(AudioSource), typeof(NovelUI.NovelMultiSceneSound));
+        }
         Node("DialogInit", canvas, typeof(DialogInit));
         Node("StartAPI", canvas, typeof(StartAPI));
 
