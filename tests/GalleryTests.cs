@@ -16,25 +16,8 @@ public class GalleryTests : Scene
 {
     GameObject root;
 
-    public GalleryTests() { root = new GameObject(ralviRenRoot.RootName); }
-
-    static GameObject Part(string name, GameObject parent, params Type[] components)
-    {
-        var go = Make(name, parent, components);
-        go.SetActive(true);
-        return go;
-    }
-
-    static GameObject ViewPanelPrefab()
-    {
-        var panel = Part("Viewer", null, typeof(CGViewPanel));
-        UnityHost.Set(panel.GetComponent<CGViewPanel>(), "indexText", Part("Index", panel, typeof(Text)).GetComponent<Text>());
-        UnityHost.Set(panel.GetComponent<CGViewPanel>(), "fixedCGViewPrefab", Part("Fixed", null, typeof(Image), typeof(FixedCGView)));
-        var scrollable = Part("Scrollable", null, typeof(ScrollRect), typeof(ScrollableCGView));
-        scrollable.GetComponent<ScrollRect>().content = Part("Content", scrollable, typeof(Image)).GetComponent<RectTransform>();
-        UnityHost.Set(panel.GetComponent<CGViewPanel>(), "scrollableCGViewPrefab", scrollable);
-        return panel;
-    }
+    /// <summary>The viewer prefab of the example's Album scene, which must be built.</summary>
+    static GameObject ViewPanelPrefab() => GameObject.Find(ralviRenRoot.RootName).transform.Find("Prefabs/CGViewer").gameObject;
 
     [Fact]
     public void APlayedCgIsUnlockedInTheGalleryWhichOpensTheViewerOnIt()
@@ -73,6 +56,9 @@ public class GalleryTests : Scene
     [Fact]
     public void TheViewerStepsThroughTheVariantsWithAFade()
     {
+        Scenes.Build("Album");
+        UnityHost.Frame();
+        root = GameObject.Find(ralviRenRoot.RootName);
         BravonexAssetManager manager = null;
         BravonexAssetManager.New("", "index.gallery.xml", m => manager = m);
         var viewer = ralviRenTools.AddChild(root, ViewPanelPrefab()).GetComponent<CGViewPanel>();
