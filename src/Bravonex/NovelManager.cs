@@ -30,10 +30,6 @@ namespace Bravonex
 		/// The index of the content now running; -1 before the first.
 		/// </summary>
 		int position;
-		/// <summary>
-		/// The index of the last line shown.
-		/// </summary>
-		int lastLine;
 		bool paused;
 		bool waiting;
 
@@ -62,7 +58,6 @@ namespace Bravonex
 			Meta = root.Attributes().ToDictionary(a => a.Name.LocalName, a => a.Value);
 			contents = root.Elements().ToList();
 			position = from - 1;
-			lastLine = from - 1;
 			waiting = false;
 		}
 
@@ -92,12 +87,12 @@ namespace Bravonex
 
 		/// <summary>
 		/// The scenario and the position of the content now running, plus offset. While a selection
-		/// waits, that position is the first content after the last line shown, so a load runs the
+		/// waits, that position is the first content after the last line before it, so a load runs the
 		/// events that lead into the selection again.
 		/// </summary>
 		public string Save(int offset)
 		{
-			var at = waiting && contents[position].Name == "select" ? lastLine + 1 : position;
+			var at = waiting && contents[position].Name == "select" ? contents.FindLastIndex(position, c => c.Name == "text") + 1 : position;
 			return ScenarioId + "#" + (at + offset);
 		}
 
@@ -122,7 +117,6 @@ namespace Bravonex
 			{
 			case "text":
 				waiting = true;
-				lastLine = position;
 				if (OnText != null) OnText(ScenarioId + ":" + position, (string)content.Attribute("speaker") ?? "", content.Value);
 				break;
 			case "cg":
