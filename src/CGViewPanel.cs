@@ -73,6 +73,7 @@ public class CGViewPanel : MonoBehaviour
 
             var instance  = asset.Create ();
             releasingList.Add (instance);
+            var information = availableDifference[currentIndexInList];
             instance.AddLoadCallback ((sprite) =>
             {
                   if ( indexText != null )
@@ -81,7 +82,7 @@ public class CGViewPanel : MonoBehaviour
                         // or not. For example, Index 2 of 5 reads "3" and then "/5" on the next
                         // line.
                         indexText.text 
-                              = ( availableDifference[currentIndexInList].Index + 1 ).ToString () 
+                              = ( information.Index + 1 ).ToString () 
                               + "\r\n/" + DifferenceNumber;
                   }
 

@@ -39,9 +39,8 @@ public class NewsScrollViewItemFeeder : ScrollItemFeeder<News>
             SetString (target, "Body", item.message);
             SetString (target, "Date", timestamp.ToString ("g") );
             var newTag = target.transform.FindChild ("New").gameObject;
-            // The timestamp is UTC but DateTime.Now is local time, so the seven-day "New" window
-            // is shifted by the device's UTC offset.
-            var deltaTime = DateTime.Now - timestamp;
+            // Both times are UTC, so the seven-day "New" window does not depend on the time zone.
+            var deltaTime = DateTime.UtcNow - timestamp;
             newTag.SetActive ( deltaTime.TotalDays < 7);
 
             if ( !string.IsNullOrEmpty (item.link) )

@@ -16,7 +16,7 @@ public class Trigger : MonoBehaviour {
 		
 		APUnityPluginSetting setting = new APUnityPluginSetting();
 		
-		setting.setParam(APUnityPluginSetting.iOSVideoAdTriggerKey, "");
+		setting.setParam(APUnityPluginSetting.iOSVideoAdTriggerKey, "YOUR_IOS_TRIGGER_KEY");
 		setting.setParam(APUnityPluginSetting.AndroidVideoAdTriggerKey, "YOUR_ANDROID_TRIGGER_KEY");
 		setting.setParam(APUnityPluginSetting.callbackLoadTriggerObject, name);
 		
@@ -62,7 +62,7 @@ public class Trigger : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The retry uses different keys from Start. A failure comes back to LoadTriggerFailure, so
+	/// The retry uses a different Android key from Start. A failure comes back to LoadTriggerFailure, so
 	/// retries repeat until addFalseCount returns true.
 	/// </summary>
 	void tryLoadTrigger(){

@@ -60,7 +60,7 @@ public class ralviRenScrollSnap : MonoBehaviour, IPointerDownHandler, IPointerUp
     {
         // Measures one frame after Start instead of at Start.
         yield return 0;
-        scrollRect = scrollRect ?? GetComponent<ScrollRect>();
+        if (scrollRect == null) scrollRect = GetComponent<ScrollRect>();
         // GetComponentsInChildren also returns content itself and deeper descendants. The parent
         // filter keeps only direct children.
         centerOfElements = scrollRect.content.GetComponentsInChildren<RectTransform>()
@@ -111,7 +111,7 @@ public class ralviRenScrollSnap : MonoBehaviour, IPointerDownHandler, IPointerUp
         // Within 1 unit the snap ends and the original movement type returns.
         if (Mathf.Abs(distance) < 1f)
         {
-            GetComponent<ScrollRect>().movementType = initialMovementType;
+            scrollRect.movementType = initialMovementType;
             snap = false;
             return;
         }

@@ -75,6 +75,8 @@ public class DialogTests : Scene
         fade.GetComponent<ralviRenTouchBlockScreen>().OnClick.Invoke();
         Assert.Equal(1, finished);
         Assert.Equal(1f, fade.GetComponent<Image>().color.a);
+        UnityHost.Frames(160);
+        Assert.Equal(1, finished);
 
         var through = ralviRenScreenFading.Create(root).ThroughRaycast();
         UnityHost.Frame();

@@ -66,6 +66,12 @@ public class LanmeTiaTests : Scene
         Assert.Equal(3, loads.Count);
         cache.Clear();
         Assert.Equal(new[] { "a", "b", "c" }, released.OrderBy(x => x));
+
+        released.Clear();
+        var unset = new LruCache<string, string>(k => k, released.Add, v => 1);
+        unset.Get("x");
+        unset.Get("y");
+        Assert.Equal(new[] { "x" }, released);
     }
 
     [Fact]

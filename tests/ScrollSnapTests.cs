@@ -9,9 +9,11 @@ public class ScrollSnapTests : Scene
     ScrollRect scroll;
     int lastPage = -1;
 
-    void Build(bool horizontal)
+    void Build(bool horizontal, bool snapElsewhere = false)
     {
-        var view = Make("view", null, typeof(ScrollRect), typeof(ralviRenScrollSnap));
+        var view = Make("view", null, typeof(ScrollRect));
+        var snapObject = snapElsewhere ? Make("snap", null) : view;
+        snapObject.AddComponent<ralviRenScrollSnap>();
         view.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 100);
         var content = Make("content", view);
         content.SetActive(true);
@@ -23,17 +25,21 @@ public class ScrollSnapTests : Scene
         }
         scroll = view.GetComponent<ScrollRect>();
         scroll.content = content.GetComponent<RectTransform>();
-        snap = view.GetComponent<ralviRenScrollSnap>();
+        snap = snapObject.GetComponent<ralviRenScrollSnap>();
+        if (snapElsewhere) UnityHost.Set(snap, "scrollRect", scroll);
         UnityHost.Set(snap, "isHorizontal", horizontal);
         snap.onPageChange = i => lastPage = i;
         view.SetActive(true);
+        snapObject.SetActive(true);
         UnityHost.Frames(2);
     }
 
-    [Fact]
-    public void HorizontalPagesSnapToTheNearestOnPointerUp()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HorizontalPagesSnapToTheNearestOnPointerUp(bool snapElsewhere)
     {
-        Build(true);
+        Build(true, snapElsewhere);
         // Page i is centred at content x = -(100 i + 50).
         scroll.content.anchoredPosition = new Vector2(-130, 0);
         snap.OnPointerUp(new PointerEventData(null));

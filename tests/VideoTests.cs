@@ -58,6 +58,15 @@ public class VideoTests : Scene
         var info = (Dictionary<string, string>)TriggerInfo.getInstance().Param;
         Assert.Equal("YOUR_ANDROID_TRIGGER_KEY", APUnityPlugin.getTriggerKey(info));
 
+        UnityHost.Platform = RuntimePlatform.IPhonePlayer;
+        try
+        {
+            Run<Trigger>();
+            info = (Dictionary<string, string>)TriggerInfo.getInstance().Param;
+            Assert.Equal("YOUR_IOS_TRIGGER_KEY", APUnityPlugin.getTriggerKey(info));
+        }
+        finally { UnityHost.Platform = RuntimePlatform.Android; }
+
         loaded = null;
         APUnityPlugin.Failures.Add("LoadTrigger");
         Run<Trigger>();

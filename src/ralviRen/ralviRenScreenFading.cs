@@ -40,6 +40,7 @@ namespace ralviRen
             GetComponent<ralviRenTouchBlockScreen>().OnClick.AddListener(()=>
                 {
                     // A tap runs Finish straight away instead of waiting for the fade to end.
+                    StopAllCoroutines();
                     Finish();
                 });
 

@@ -66,16 +66,16 @@ namespace Bravonex.Scenario{
 			forwardCount=0;
 		}
 		/// <summary>
-		/// The count only moves from 0 to 1, so repeated forwards allow just one backward.
+		/// Each forward allows one backward.
 		/// </summary>
 		public bool ForwardWrapper(){
-			if(forwardCount==0) forwardCount++;
+			forwardCount++;
 			return this.Forward();
 		}
 		public bool BackwardWrapper(){
-			forwardCount--;
 			// Going back more often than forward throws.
-			if(forwardCount<0) throw new Exception();
+			if(forwardCount<=0) throw new Exception();
+			forwardCount--;
 			return this.Backward();
 		}
 		public abstract ActionBehaviour CreatePlay();

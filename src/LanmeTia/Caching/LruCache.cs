@@ -18,8 +18,7 @@ namespace LanmeTia.Caching
         private uint counter = 0;
         private UInt64 totalSize = 0;
         /// <summary>
-        /// Starts at 0, so until CacheLimit is set each Get drops entries as soon as the total size
-        /// is over zero.
+        /// Starts at 0, so until CacheLimit is set each Get drops all entries but the one it returns.
         /// </summary>
         private UInt64 cacheLimit;
 
@@ -59,7 +58,7 @@ namespace LanmeTia.Caching
 
         void Trim()
         {
-            while (this.totalSize > this.cacheLimit) {
+            while (this.totalSize > this.cacheLimit && this.cachedData.Count > 1) {
                 uint min = cachedData.Min(p => p.Value.lastAccess);
                 // All stamps and the counter are moved down by the oldest stamp, which keeps them
                 // small; e.g. stamps 3,5,9 with counter 10 become 0,2,6 with counter 7.
