@@ -89,7 +89,7 @@ public class CGViewPanel : MonoBehaviour
                   // Images whose height/width ratio is within 0.005 of ordinaryRate use the fixed
                   // view; all others scroll. With the default 0.75, a 1024x768 image gives exactly
                   // 0.75 and is fixed.
-                  bool isFixed = Math.Abs ( (float) sprite.rect.height / (float) sprite.rect.width - ordinaryRate ) < 0.005F;
+                  bool isFixed = Math.Abs ( sprite.rect.height / sprite.rect.width - ordinaryRate ) < 0.005F;
 
                   var previousView = currentView;
 

@@ -70,7 +70,7 @@ public class TweenBezierPosition : TweenPosition
         var r = (rate - distances[i]) / (distances[i+1] - distances[i]);
         // Maps the position inside the segment back to the curve parameter. With i = 10 and r =
         // 0.5, t = 10.5 / 64.
-        r = ((i) * (1 - r) + (1 + i) * r ) / (float)n;
+        r = (i * (1 - r) + (1 + i) * r ) / n;
 
         GetComponent<RectTransform>().anchoredPosition = Bezier(r);
     }
@@ -82,7 +82,7 @@ public class TweenBezierPosition : TweenPosition
         distances[0] = 0f;
         for (var i = 1; i < n + 1; i++)
         {
-            var ratio = ((float)1 / (float)n) * i;
+            var ratio = (1f / n) * i;
             var bezier = Bezier(ratio);
             distances[i] = distances[i - 1] + Vector2.Distance(before, bezier);
             before = bezier;

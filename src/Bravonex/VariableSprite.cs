@@ -23,7 +23,7 @@ namespace Bravonex
 		public VariableSprite(Texture texture, Vector2 pivot)
 		{
 			this.texture = texture;
-			var rect = new Rect(0, 0, (float)texture.width, (float)texture.height);
+			var rect = new Rect(0, 0, texture.width, texture.height);
 			// The sprite takes its size from the real texture but is built over the dummy, so the
 			// texture is drawn elsewhere.
 			sprite = Sprite.Create(Dummy, rect, pivot, Utility.PixelsToUnits, 0, SpriteMeshType.FullRect);
