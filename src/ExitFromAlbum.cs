@@ -5,17 +5,17 @@ public static class ExitFromAlbum
 	/// <summary>
 	/// True unless entered from the story.
 	/// </summary>
-	private static bool toTitile= true;
+	private static bool toTitle= true;
 		
 	public static void MoveFromNovelToAlbum()
 	{
-		toTitile = false;
+		toTitle = false;
 		Application.LoadLevel("Album");
 	}
 
 	public static void LeaveAlbum()
 	{
-		if(toTitile)
+		if(toTitle)
 		{
 			Application.LoadLevel("Title");
 		} else{
@@ -23,7 +23,7 @@ public static class ExitFromAlbum
 		    NovelUI.BaseNovelController.SaveSlot = NovelData.SaveManager.AutoSaveLoadNumber;
 		    Application.LoadLevel("Novel");
 			// Reset so a later visit from the title returns there.
-			toTitile = true;
+			toTitle = true;
 		}
 	}
 }

@@ -109,7 +109,7 @@ public static class LULocalization
 
       public static string Get (string key, params string [] args)
       {
-            var string_baseed = Get (key);
+            var translated = Get (key);
 
             var indexedArgs = args.Select ( (str, i) => { return new { str, i};} );
             foreach ( var item in indexedArgs )
@@ -117,9 +117,9 @@ public static class LULocalization
                   // Numbered placeholders are 1-based. For example, "#1 of #2" with ("3","5")
                   // becomes "3 of 5". With ten or more arguments, "#1" also matches the start of
                   // "#10".
-                  string_baseed = string_baseed.Replace ( "#" + ( item.i + 1 ), item.str );
+                  translated = translated.Replace ( "#" + ( item.i + 1 ), item.str );
             }
-            return string_baseed;
+            return translated;
       }
 
       private static string DetectDeviceLanguage ()

@@ -40,9 +40,9 @@ public class TaltalioChapterStartPanel : MonoBehaviour
 	{
 		// First throws if no translation has this key, and Attribute("key").Value throws on an
 		// element without that attribute.
-		var xplain = chapterDoc.Descendants("translation")
+		var translation = chapterDoc.Descendants("translation")
 		              .First (item => item.Attribute ("key").Value == title);
-		string txt = xplain.LocalizedValue();
+		string txt = translation.LocalizedValue();
 		txt = txt.Replace("#1",description).Trim();
 		// Removes indentation after line breaks, e.g. "A\n    B" becomes "A\nB".
 		this.title.text = Regex.Replace(txt, @"\n\s+", "\n");

@@ -41,10 +41,10 @@ public class TaltalioPassportImage : MonoBehaviour
 			}
 			else
 			{
-				string flag = MultiLanguageNovelController.Instance.ScenarioID;
+				string scenarioId = MultiLanguageNovelController.Instance.ScenarioID;
 
 				// On the common route any owned non-consumable item shows the silver badge.
-				if( CharacterInformation.Instance.CheckRouteIsCommon( flag ) && SaveManager.Instance.nonConsumableItems.Count > 0 )
+				if( CharacterInformation.Instance.CheckRouteIsCommon( scenarioId ) && SaveManager.Instance.nonConsumableItems.Count > 0 )
 				{
 					pointCanvasGroup.alpha = 0;
 					passportCanvasGroup.alpha = 1;
@@ -52,7 +52,7 @@ public class TaltalioPassportImage : MonoBehaviour
 					goldPass.color = Color.clear;
 					silverPass.color = Color.white;
 				}
-				else if( SaveManager.Instance.nonConsumableItems.Contains( "passport" + CharacterInformation.Instance.IndexOfCharacterWithIdentity( flag ).ToString() ) )
+				else if( SaveManager.Instance.nonConsumableItems.Contains( "passport" + CharacterInformation.Instance.IndexOfCharacterWithIdentity( scenarioId ).ToString() ) )
 				{
 					pointCanvasGroup.alpha = 0;
 					passportCanvasGroup.alpha = 1;
