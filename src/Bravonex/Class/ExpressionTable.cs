@@ -9,7 +9,7 @@ namespace Bravonex.Class
 	public class ExpressionTable
 	{
 		/**
-		 * Data Contatner
+		 * Data Container
 		 */
 		Dictionary<string, XElement> expressions;
 		

@@ -9,11 +9,11 @@ namespace LanmeTia.IO
         /// <summary>
         /// Despite the name this runs synchronously; OnComplete is called before returning.
         /// </summary>
-        public static void GetFilesAsync(string fileName, Action<System.Collections.Generic.IEnumerable<string>> OnComplete, Action<Exception> OnError)
+        public static void GetFilesAsync(string directoryPath, Action<IEnumerable<string>> OnComplete, Action<Exception> OnError)
         {
             try {
                 // パスを指定してファイル一覧を取得
-                string[] fs = Directory.GetFiles(fileName);
+                string[] fs = Directory.GetFiles(directoryPath);
                 OnComplete(fs);
             } catch (Exception e) {
                 UnityEngine.Debug.LogException(e);
