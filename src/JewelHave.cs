@@ -12,9 +12,8 @@ public class JewelHave : MonoBehaviour {
 		string aStr = GetLanguageString (LULocalization.GetLanguage ());
 		Debug.Log(aStr);
 
-		int aJewelNumNow = 0;
 		// CurrentLife is shown as the jewel count.
-		aJewelNumNow = NovelData.SaveManager.Instance.CurrentLife;
+		int aJewelNumNow = NovelData.SaveManager.Instance.CurrentLife;
 
 		// Values below zero are displayed as zero, e.g. -2 shows "Your JEWEL: 0".
 		if (aJewelNumNow <= 0) {

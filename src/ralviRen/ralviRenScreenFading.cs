@@ -19,8 +19,7 @@ namespace ralviRen
             // The Image, Button and ralviRenTouchBlockScreen used below are read from the object
             // returned here.
             var rootObj = ralviRenTouchBlockScreen.Create(rootObject);
-            var obj = rootObj.AddComponent<ralviRenScreenFading>();
-            return obj;
+            return rootObj.AddComponent<ralviRenScreenFading>();
         }
 
         public ralviRenScreenFading ScreenColor(Color screenColor)
